@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Galbezo.Cherry.Plugins;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Galbezo.Cherry.Tests
+{
+    /// <summary>
+    /// Reaches the program's forms as a user does, through their controls and handlers. Each test
+    /// starts with no saved settings.
+    /// </summary>
+    public abstract class Host
+    {
+        static Host()
+        {
+            // Plug-in types resolve to the assemblies FindPlugins loads from Plugins.
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+                Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(FormMain).Assembly.Location),
+                    "Plugins", new AssemblyName(e.Name).Name + ".dll"));
+        }
+
+        protected Host()
+        {
+            File.Delete(Path.Combine(AppSettings.Default.DataPath, "user.config"));
+            ResetSettings();
+        }
+
+        protected static readonly string JsonpUri = string.Format("http://127.0.0.1:{0}/cgi-bin/jsont",
+            Environment.GetEnvironmentVariable("CHERRY_JSONP_PORT"));
+        protected static readonly string SlowJsonpUri = string.Format("http://127.0.0.1:{0}/cgi-bin/jsont",
+            Environment.GetEnvironmentVariable("CHERRY_JSONP_SLOW_PORT"));
+        protected static readonly string NtpUri = "ntp://" + Environment.GetEnvironmentVariable("CHERRY_NTP_HOST");
+
+        /// <summary>Makes the next AppSettings.Default read user.config again.</summary>
+        protected static void ResetSettings()
+        {
+            typeof(AppSettings).GetField("_default", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        protected static T Get<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        protected static object Call(object o, string name, params object[] args)
+        {
+            try
+            {
+                return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        protected static IPlugin Plugin(FormMain f, string name)
+        {
+            return Get<List<IPlugin>>(f, "_plugins").Single(p => p.Name == name);
+        }
+
+        protected static List<string> Log(FormMain f)
+        {
+            return Get<ListBox>(f, "ListBoxLog").Items.Cast<string>().ToList();
+        }
+
+        /// <summary>
+        /// Types the URI and clicks the online button; waits for the sync to end, then clicks the
+        /// button again if it went online. Returns the log lines the sync added.
+        /// </summary>
+        protected static List<string> Sync(FormMain f, string uri)
+        {
+            Button button = Get<Button>(f, "ButtonSync");
+            Get<ComboBox>(f, "ComboBoxUris").Text = uri;
+            button.Tag = null;
+            int before = Log(f).Count;
+            Call(f, "OnButtonSyncClick", button, EventArgs.Empty);
+            Assert.True(SpinWait.SpinUntil(() => button.Tag != null || Log(f).Skip(before + 1).Any(), 15000));
+            Thread worker = button.Tag as Thread;
+            if (worker != null)
+            {
+                SpinWait.SpinUntil(() => (worker.ThreadState & ThreadState.Unstarted) == 0);
+                Assert.True(worker.Join(15000));
+            }
+            List<string> lines = Log(f).Skip(before).ToList();
+            if (button.Text == "オフライン(&O)")
+            {
+                Call(f, "OnButtonSyncClick", button, EventArgs.Empty);
+            }
+            return lines;
+        }
+
+        protected static void SetValue(FormMain f, string name, int value)
+        {
+            Get<NumericUpDown>(f, name).Value = value;
+        }
+    }
+}
