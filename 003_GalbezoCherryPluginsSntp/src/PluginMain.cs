@@ -109,6 +109,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <seealso cref="Cherry.IPlugin"/>
         public void OpenProperties()
         {
+            throw new NotImplementedException();
         }
 
         #endregion

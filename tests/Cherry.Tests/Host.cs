@@ -73,7 +73,7 @@ namespace Galbezo.Cherry.Tests
 
         /// <summary>
         /// Types the URI and clicks the online button; waits for the sync to end, then clicks the
-        /// button again if it went online. Returns the log lines the sync added.
+        /// button again if it went online, to go offline. Returns the log lines from the click on.
         /// </summary>
         protected static List<string> Sync(FormMain f, string uri)
         {
@@ -82,19 +82,28 @@ namespace Galbezo.Cherry.Tests
             button.Tag = null;
             int before = Log(f).Count;
             Call(f, "OnButtonSyncClick", button, EventArgs.Empty);
-            Assert.True(SpinWait.SpinUntil(() => button.Tag != null || Log(f).Skip(before + 1).Any(), 15000));
+            return Finish(f, before);
+        }
+
+        /// <summary>
+        /// Waits for the sync that the log line at index "started" began, then goes offline.
+        /// </summary>
+        protected static List<string> Finish(FormMain f, int started)
+        {
+            Button button = Get<Button>(f, "ButtonSync");
+            Assert.Equal("時刻調整を開始します。", Log(f)[started]);
+            Assert.True(SpinWait.SpinUntil(() => button.Tag != null || Log(f).Skip(started + 1).Any(), 15000));
             Thread worker = button.Tag as Thread;
             if (worker != null)
             {
                 SpinWait.SpinUntil(() => (worker.ThreadState & ThreadState.Unstarted) == 0);
                 Assert.True(worker.Join(15000));
             }
-            List<string> lines = Log(f).Skip(before).ToList();
             if (button.Text == "オフライン(&O)")
             {
                 Call(f, "OnButtonSyncClick", button, EventArgs.Empty);
             }
-            return lines;
+            return Log(f).Skip(started).ToList();
         }
 
         protected static void SetValue(FormMain f, string name, int value)
