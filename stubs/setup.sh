@@ -9,7 +9,7 @@ stubs=$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)
 : "${CHERRY_NETNS:=cherry}"             # network namespace of the SNTP stand-in
 : "${CHERRY_NTP_HOST:=10.77.0.2}"       # its address there; this side is CHERRY_NTP_LOCAL
 : "${CHERRY_NTP_LOCAL:=10.77.0.1}"
-export CHERRY_JSONP_PORT CHERRY_JSONP_SLOW_PORT CHERRY_SLOW_DELAY CHERRY_OFFSET CHERRY_NTP_HOST
+export CHERRY_JSONP_PORT CHERRY_JSONP_SLOW_PORT CHERRY_NTP_HOST  # read by the tests
 
 gcc -shared -fPIC -o "$stubs/native/libkernel32.so" "$stubs/native/kernel32.c"
 gcc -shared -fPIC -o "$stubs/native/libshell32.so" "$stubs/native/shell32.c"
