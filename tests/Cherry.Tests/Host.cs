@@ -94,15 +94,18 @@ namespace Galbezo.Cherry.Tests
             Assert.Equal("時刻調整を開始します。", Log(f)[started]);
             Assert.True(SpinWait.SpinUntil(() => button.Tag != null || Log(f).Skip(started + 1).Any(), 15000));
             Thread worker = button.Tag as Thread;
+            bool ended = true;
             if (worker != null)
             {
                 SpinWait.SpinUntil(() => (worker.ThreadState & ThreadState.Unstarted) == 0);
-                Assert.True(worker.Join(15000));
+                ended = worker.Join(15000);
             }
+            // Going offline also aborts a sync that hangs.
             if (button.Text == "オフライン(&O)")
             {
                 Call(f, "OnButtonSyncClick", button, EventArgs.Empty);
             }
+            Assert.True(ended);
             return Log(f).Skip(started).ToList();
         }
 
