@@ -3,11 +3,12 @@
 reached here). It answers GET <path>?<seconds> with jsont({...}): the seconds from the query echoed
 as "it", its own clock plus an offset as "st". A request line holding an absolute URL is answered
 the same way, so it also serves as the plug-in's HTTP proxy. Each request is logged on standard
-error with its User-Agent.
+error with its User-Agent. Given a certificate and its key, it speaks https instead of http.
 
-    python3 jsonp_server.py PORT OFFSET_SECONDS [DELAY_SECONDS]
+    python3 jsonp_server.py PORT OFFSET_SECONDS [DELAY_SECONDS [CERT_FILE KEY_FILE]]
 """
 import http.server
+import ssl
 import sys
 import time
 import urllib.parse
@@ -39,4 +40,9 @@ class Handler(http.server.BaseHTTPRequestHandler):
                          % (PORT, format % args, self.headers.get("User-Agent", "")))
 
 
-http.server.ThreadingHTTPServer(("127.0.0.1", PORT), Handler).serve_forever()
+server = http.server.ThreadingHTTPServer(("127.0.0.1", PORT), Handler)
+if len(sys.argv) > 5:
+    context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+    context.load_cert_chain(sys.argv[4], sys.argv[5])
+    server.socket = context.wrap_socket(server.socket, server_side=True)
+server.serve_forever()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -24,6 +25,9 @@ namespace Galbezo.Cherry.Tests
             AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
                 Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(FormMain).Assembly.Location),
                     "Plugins", new AssemblyName(e.Name).Name + ".dll"));
+            // Mono makes the first http request of a process pay for compiling its HTTP stack;
+            // this one does, so the syncs of the tests measure only the round trip.
+            new WebClient { Proxy = null }.DownloadString(JsonpUri + "?0");
         }
 
         protected Host()
@@ -36,6 +40,8 @@ namespace Galbezo.Cherry.Tests
             Environment.GetEnvironmentVariable("CHERRY_JSONP_PORT"));
         protected static readonly string SlowJsonpUri = string.Format("http://127.0.0.1:{0}/cgi-bin/jsont",
             Environment.GetEnvironmentVariable("CHERRY_JSONP_SLOW_PORT"));
+        protected static readonly string TlsJsonpUri = string.Format("https://127.0.0.1:{0}/cgi-bin/jsont",
+            Environment.GetEnvironmentVariable("CHERRY_JSONP_TLS_PORT"));
         protected static readonly string NtpUri = "ntp://" + Environment.GetEnvironmentVariable("CHERRY_NTP_HOST");
 
         /// <summary>Makes the next AppSettings.Default read user.config again.</summary>
@@ -68,7 +74,17 @@ namespace Galbezo.Cherry.Tests
 
         protected static List<string> Log(FormMain f)
         {
-            return Get<ListBox>(f, "ListBoxLog").Items.Cast<string>().ToList();
+            // With no window handle to invoke on, a sync adds its lines from its own thread.
+            while (true)
+            {
+                try
+                {
+                    return Get<ListBox>(f, "ListBoxLog").Items.Cast<string>().ToList();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
         }
 
         /// <summary>

@@ -27,6 +27,28 @@ namespace Galbezo.Cherry.Tests
         }
 
         [Fact]
+        public void JsonpOverHttpsSyncsWithATrustedCertificate()
+        {
+            using (FormMain f = new FormMain())
+            {
+                List<string> log = Sync(f, TlsJsonpUri);
+                Assert.Contains("[Jsonp] id: jsonp_server.py", log);
+                Assert.Contains(log, l => l.StartsWith("時刻を 0.") && l.EndsWith(" 秒進めました。"));
+            }
+        }
+
+        [Fact]
+        public void JsonpOverHttpsRefusesACertificateForAnotherName()
+        {
+            using (FormMain f = new FormMain())
+            {
+                List<string> log = Sync(f, TlsJsonpUri.Replace("127.0.0.1", "localhost"));
+                Assert.Contains(log, l => l.StartsWith("[Jsonp] Error: "));
+                Assert.DoesNotContain(log, l => l.StartsWith("時刻を"));
+            }
+        }
+
+        [Fact]
         public void SntpSyncSetsTheClockForward()
         {
             using (FormMain f = new FormMain())
