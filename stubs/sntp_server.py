@@ -2,8 +2,8 @@
 """Stand-in for the SNTP server that the Sntp plug-in asks (a public server that cannot be reached
 here). It answers a client request (mode 3) with a server reply (mode 4, stratum 1, reference id
 "LOCL"): originate = the request's transmit timestamp, receive and transmit = its clock plus an
-offset. The plug-in binds its own port to the server's, so this runs in a network namespace of the
-project's own (stubs/setup.sh).
+offset. It runs in a network namespace of the project's own (stubs/setup.sh), as a server on another
+host would, so port 123 of this machine stays free.
 
     python3 sntp_server.py ADDRESS PORT OFFSET_SECONDS
 """

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Reflection;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -117,8 +119,8 @@ namespace Galbezo.Cherry
                 }
                 return null;
             }
-            // The setter adds a missing key or overwrites an existing one. A null value would make
-            // WriteXml fail on GetType.
+            // The setter adds a missing key or overwrites an existing one. WriteXml leaves a null
+            // value out, so it reads back as a missing key.
             set { Items[key] = value; }
         } // this
 
@@ -201,20 +203,25 @@ namespace Galbezo.Cherry
                         // ReadString moves the reader to the element's end tag, so the xr.Read
                         // below goes past it.
                         string value_str = xr.ReadString();
-                        // GetType only resolves names written by FullName in WriteXml for mscorlib
-                        // types such as Int32 or String. Any other name gives null, and the call
-                        // that follows would then throw. Load catches that and stops reading.
+                        // GetType resolves names written by FullName in WriteXml for mscorlib
+                        // types such as Int32 or String and for this assembly's; other names are
+                        // looked up in the assemblies already loaded, such as the plug-ins. A type
+                        // found nowhere skips this setting.
                         Type t = Type.GetType(type_str);
-                        if (t.GetInterface("System.IConvertible") != null)
+                        foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                        {
+                            t = t ?? a.GetType(type_str);
+                        }
+                        if (t != null && t.GetInterface("System.IConvertible") != null)
                         {
                             try
                             {
-                                // For example, "42" with System.Int32 gives the int 42. Conversion
-                                // uses the current culture, the same as ToString did when writing,
-                                // so files written under a different culture may not convert. Any
-                                // exception other than FormatException, such as OverflowException,
-                                // falls through to Load and ends the whole read.
-                                Items[name] = Convert.ChangeType(value_str, t);
+                                // For example, "42" with System.Int32 gives the int 42, and an enum
+                                // comes back from its name. Conversion uses the invariant culture,
+                                // the same as WriteXml. Any exception other than FormatException,
+                                // such as OverflowException, falls through to Load and ends the
+                                // whole read.
+                                Items[name] = t.IsEnum ? Enum.Parse(t, value_str) : Convert.ChangeType(value_str, t, CultureInfo.InvariantCulture);
                             }
                             catch (FormatException)
                             {
@@ -241,10 +248,17 @@ namespace Galbezo.Cherry
             xw.WriteString(Application.ProductName);
             xw.WriteEndAttribute();
 
-            // Each value is written as its runtime type's full name plus ToString(). Only
-            // IConvertible types come back on the next load, so other values are silently dropped.
+            // Each value is written as its runtime type's full name plus its string in the
+            // invariant culture. Only IConvertible types come back on the next load, so other
+            // values are silently dropped.
             foreach (KeyValuePair<string, object> kv in Items)
             {
+                // A null value has no type to write, so it is left out, the same as a missing key.
+                if (kv.Value == null)
+                {
+                    continue;
+                }
+
                 xw.WriteStartElement("Setting");
 
                 // 属性を書き込む。
@@ -255,7 +269,7 @@ namespace Galbezo.Cherry
                 xw.WriteString(kv.Value.GetType().FullName);
                 xw.WriteEndAttribute();
 
-                xw.WriteString(kv.Value.ToString());
+                xw.WriteString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture));
                 xw.WriteEndElement();
             }
 

@@ -139,6 +139,14 @@ namespace Galbezo.Cherry
         /// <returns>返し値。ハンドル値。</returns>
         [DllImport("shell32.dll", EntryPoint = "SHGetFileInfo")]
         private static extern IntPtr _SHGetFileInfo(string pszPath, uint dwFileAttributes, ref _SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags);
+
+        /// <summary>
+        /// アイコンを破棄する。
+        /// </summary>
+        /// <param name="hIcon">アイコンのハンドル。</param>
+        /// <returns>返し値。成功した場合は true。</returns>
+        [DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+        private static extern bool _DestroyIcon(IntPtr hIcon);
         #endregion
 
 
@@ -187,9 +195,13 @@ namespace Galbezo.Cherry
             if (hi != IntPtr.Zero)
             {
                 // ToBitmap copies the icon image into a Bitmap, which the picture box keeps.
-                // Icon.FromHandle does not take ownership of hIcon, so that shell handle is never
-                // destroyed here.
-                PictureBoxIcon.Image = Icon.FromHandle(shfi.hIcon).ToBitmap();
+                // Icon.FromHandle does not take ownership of hIcon, so the wrapping icon is
+                // disposed and the shell handle destroyed here.
+                using (Icon icon = Icon.FromHandle(shfi.hIcon))
+                {
+                    PictureBoxIcon.Image = icon.ToBitmap();
+                } // using
+                _DestroyIcon(shfi.hIcon);
             }
             else
             {

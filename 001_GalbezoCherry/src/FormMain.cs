@@ -82,6 +82,18 @@ namespace Galbezo.Cherry
 
 
 		/// <summary>
+		/// 同期待機中アイコン
+		/// </summary>
+		private static readonly Icon _icon_offline = new Icon(typeof(FormMain), "Icons.offline.ico");
+
+
+		/// <summary>
+		/// 同期実行中アイコン
+		/// </summary>
+		private static readonly Icon _icon_online = new Icon(typeof(FormMain), "Icons.online.ico");
+
+
+		/// <summary>
 		/// 同期間隔タイマー
 		/// </summary>
 		private Timer _timer_sync;
@@ -158,14 +170,22 @@ namespace Galbezo.Cherry
 
 				foreach(PluginInfo i in pis)
 				{
-					IPlugin plugin;
+					// A plugin that fails here is logged, and the others are still loaded.
+					try
+					{
+						IPlugin plugin;
 
-					plugin = (IPlugin)i.CreateInstance();
-					plugin.Log += OnPluginLog;
+						plugin = (IPlugin)i.CreateInstance();
+						plugin.Log += OnPluginLog;
 
-					_plugins.Add(plugin);
+						_plugins.Add(plugin);
 
-					AddLog(string.Format("{0} プラグインが見つかりました。[{1}]", plugin.Name, plugin.Version));
+						AddLog(string.Format("{0} プラグインが見つかりました。[{1}]", plugin.Name, plugin.Version));
+					}
+					catch(Exception e)
+					{
+						AddLog(string.Format("Error: {0}", e.Message));
+					}
 				}
 			}
 			catch(Exception)
@@ -272,6 +292,7 @@ namespace Galbezo.Cherry
 
 			f = new FormConfig(_plugins);
 			f.ShowDialog(this);
+			f.Dispose();
 		}
 
 
@@ -497,7 +518,7 @@ namespace Galbezo.Cherry
 				AddLog("時刻調整を終了しました。");
 				ButtonSync.Text = _online;
 				ToolStripMenuItemMainPopupSync.Checked = false;
-				NotifyIconMain.Icon = new Icon(GetType(), "Icons.offline.ico");
+				NotifyIconMain.Icon = _icon_offline;
 				NotifyIconMain.Text = string.Format("{0} - オフライン", Application.ProductName);
 				// Both values are -1, which stops further ticks. A callback that is already
 				// running still finishes.
@@ -746,7 +767,7 @@ namespace Galbezo.Cherry
 							ButtonSync.Tag = t;
 							ButtonSync.Text = _offline;
 							ToolStripMenuItemMainPopupSync.Checked = true;
-							NotifyIconMain.Icon = new Icon(GetType(), "Icons.online.ico");
+							NotifyIconMain.Icon = _icon_online;
 							NotifyIconMain.Text = string.Format("{0} - オンライン", Application.ProductName);
 
 							t.Start(client);

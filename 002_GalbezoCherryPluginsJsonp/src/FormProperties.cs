@@ -58,25 +58,20 @@ namespace Galbezo.Cherry.Plugins.Jsonp
         private void OnButtonOKClick(object sender, EventArgs e)
         {
             Int32 port;
-            // If the port text does not parse, nothing is saved, yet the dialog still closes
-            // through its OK result.
-            if (Int32.TryParse(NumericTextBoxProxyPort.Text, out port))
+            _pm.Parameters["UserAgent"]           = TextBoxUserAgent.Text;
+            _pm.Parameters["UseProxy"]            = CheckBoxUseProxy.Checked;
+            _pm.Parameters["ProxyHost"]           = TextBoxProxyHost.Text;
+            // A port that does not parse or is out of range leaves the previous port in place
+            // while the other fields are still saved.
+            if (Int32.TryParse(NumericTextBoxProxyPort.Text, out port) && 0 < port && port < 65536)
             {
-                _pm.Parameters["UserAgent"]           = TextBoxUserAgent.Text;
-                _pm.Parameters["UseProxy"]            = CheckBoxUseProxy.Checked;
-                _pm.Parameters["ProxyHost"]           = TextBoxProxyHost.Text;
-                // An out-of-range port leaves the previous port in place while the other fields
-                // are still saved.
-                if (0 < port && port < 65536)
-                {
-                    _pm.Parameters["ProxyPort"]       = port;
-                }
-
-                _pm.Parameters["UseProxyAuth"]        = CheckBoxUseProxyAuthentication.Checked;
-                _pm.Parameters["ProxyUser"]           = TextBoxProxyUser.Text;
-                // Stored encrypted; an empty password is stored as "".
-                _pm.Parameters["ProxyPass"]           = PluginMain.Encrypt(TextBoxProxyPassword.Text);
+                _pm.Parameters["ProxyPort"]       = port;
             }
+
+            _pm.Parameters["UseProxyAuth"]        = CheckBoxUseProxyAuthentication.Checked;
+            _pm.Parameters["ProxyUser"]           = TextBoxProxyUser.Text;
+            // Stored encrypted; an empty password is stored as "".
+            _pm.Parameters["ProxyPass"]           = PluginMain.Encrypt(TextBoxProxyPassword.Text);
         }
 
         #region Windows フォーム デザイナで生成されたコード

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web.Script.Serialization;
@@ -60,12 +61,13 @@ namespace Galbezo.Cherry.Plugins.Jsonp
 
             sb.Append("jsont( {\n");
             sb.AppendFormat(" \"id\": \"{0}\",\n", Id);
-            // Right-aligned to 14 characters with three decimals, e.g. "  10000000.250".
-            sb.AppendFormat(" \"it\": {0,14:F3},\n", ClientTimestamp.ToDouble());
-            sb.AppendFormat(" \"st\": {0,14:F3},\n", ServerTimestamp.ToDouble());
+            // Right-aligned to 14 characters with three decimals, e.g. "  10000000.250", with a
+            // decimal point whatever the current culture.
+            sb.AppendFormat(CultureInfo.InvariantCulture, " \"it\": {0,14:F3},\n", ClientTimestamp.ToDouble());
+            sb.AppendFormat(CultureInfo.InvariantCulture, " \"st\": {0,14:F3},\n", ServerTimestamp.ToDouble());
             sb.AppendFormat(" \"leap\": {0},\n", TaiUtcDifference);
             // Whole seconds only; any fraction is rounded away.
-            sb.AppendFormat(" \"next\": {0:F0}\n", NextLeapSecondEvent.ToDouble());
+            sb.AppendFormat(CultureInfo.InvariantCulture, " \"next\": {0:F0}\n", NextLeapSecondEvent.ToDouble());
             sb.Append("} )\n");
 
             return sb.ToString();

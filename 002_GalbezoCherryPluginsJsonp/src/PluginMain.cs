@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Reflection;
 using System.ComponentModel;
+using System.Globalization;
 using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
@@ -130,8 +131,9 @@ namespace Galbezo.Cherry.Plugins.Jsonp
 
             _send = PosixTimestamp.Now;
 
-            // The send time goes in the query string so the server can echo it back.
-            string content = wc.DownloadString(String.Format("{0}?{1:F3}", Uri.OriginalString, _send.ToDouble()));
+            // The send time goes in the query string, with a decimal point, so the server can echo
+            // it back.
+            string content = wc.DownloadString(String.Format(CultureInfo.InvariantCulture, "{0}?{1:F3}", Uri.OriginalString, _send.ToDouble()));
 
             PosixTimestamp receive = PosixTimestamp.Now;
 

@@ -174,8 +174,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
             // The log text is Japanese and is shown to the host as written.
             OnLog(new LogEventArgs(string.Format("{0} から時刻情報を取得します。", this.Uri.Host)));
 
-            // Only the first IPv4 address is used; if the host has none, host_addr stays null and
-            // the send below fails.
+            // Only the first IPv4 address is used; a host that has none is an error.
             var host_entry = Dns.GetHostEntry(this.Uri.Host);
             var host_addr = default(IPAddress);
                 
@@ -189,14 +188,23 @@ namespace Galbezo.Cherry.Plugins.Sntp
                 }
             }
 
+            if (host_addr == null)
+            {
+                throw new Exception(string.Format("{0} has no IPv4 address.", this.Uri.Host));
+            }
+
             // Uri.Port is -1 for the ntp scheme when no port is given, so the standard NTP port
             // 123 is the default.
             var port = (this.Uri.Port < 0 ? 123 : this.Uri.Port);
 
-            // The socket is bound to the same local port as the server port, so a second client
-            // already using that local port makes this constructor throw.
-            using (var udp = new UdpClient(port))
+            // The socket is bound to a free local port when the request is sent, so a time service
+            // already on this machine's NTP port does not stand in the way.
+            using (var udp = new UdpClient())
             {
+                // A reply that has not come within 10 seconds, longer than any response limit the
+                // host takes, makes Receive throw instead of waiting forever.
+                udp.Client.ReceiveTimeout = 10 * 1000;
+
                 // Initialize
                 var packet = new NtpObject();
                 // This timestamp is both sent and kept as origin; a reply must echo it in its
@@ -217,8 +225,8 @@ namespace Galbezo.Cherry.Plugins.Sntp
 
                 // Receive response packet
                 var ep = new IPEndPoint(host_addr, 0);
-                // Packets that are not the reply are dropped and the loop waits again; Receive has
-                // no timeout set here, so a lost reply blocks this call.
+                // Packets that are not the reply are dropped and the loop waits again, each time
+                // up to the receive timeout.
                 while (true)
                 {
                     buf = udp.Receive(ref ep);

@@ -137,6 +137,28 @@ namespace Galbezo.Cherry.Tests
         }
 
         [Fact]
+        public void EnumParametersComeBackAndANullOneLeavesTheFileWhole()
+        {
+            using (FormMain f = new FormMain())
+            {
+                Get<ComboBox>(f, "ComboBoxUris").Text = JsonpUri;
+                Plugin(f, "Jsonp").Parameters["Day"] = DayOfWeek.Friday;
+                Plugin(f, "Jsonp").Parameters["Window"] = FormWindowState.Maximized;
+                Plugin(f, "Jsonp").Parameters["Nothing"] = null;
+                Plugin(f, "Sntp").Parameters["Mode"] = Plugins.Sntp.NtpMode.Client;
+                Call(f, "SaveConfig");
+            }
+            ResetSettings();
+            using (FormMain f = new FormMain())
+            {
+                Assert.Equal(JsonpUri, Get<ComboBox>(f, "ComboBoxUris").Text);
+                Assert.Equal(DayOfWeek.Friday, Plugin(f, "Jsonp").Parameters["Day"]);
+                Assert.Equal(FormWindowState.Maximized, Plugin(f, "Jsonp").Parameters["Window"]);
+                Assert.Equal(Plugins.Sntp.NtpMode.Client, Plugin(f, "Sntp").Parameters["Mode"]);
+            }
+        }
+
+        [Fact]
         public void SettingsSkipEntriesWithNoNameNoTypeOrAValueThatDoesNotConvert()
         {
             File.WriteAllText(Path.Combine(AppSettings.Default.DataPath, "user.config"),

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using Galbezo.Cherry.Plugins.Jsonp;
 using Galbezo.Cherry.Plugins.Sntp;
 using Xunit;
@@ -23,6 +26,28 @@ namespace Galbezo.Cherry.Tests
                 Assert.Contains(log, l => l.StartsWith("応答に "));
                 Assert.Contains(log, l => l.StartsWith("時刻は 0.") && l.EndsWith(" 秒遅れています。"));
                 Assert.Contains(log, l => l.StartsWith("時刻を 0.") && l.EndsWith(" 秒進めました。"));
+            }
+        }
+
+        [Fact]
+        public void JsonpSyncsAndSerializesUnderACultureWithADecimalComma()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (FormMain f = new FormMain())
+                {
+                    SetValue(f, "NumericUpDownResponseTimeout", 9999);
+                    Assert.Contains(Sync(f, JsonpUri), l => l.StartsWith("時刻を 0,"));
+                }
+                JsonpObject reply = JsonpObject.Deserialize("jsont({\"id\": \"a\", \"it\": 1.5, \"st\": 2.25, \"leap\": 37, \"next\": 0})");
+                Assert.Equal(2.25, JsonpObject.Deserialize(reply.Serialize()).ServerTimestamp.ToDouble(), 3);
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
@@ -57,6 +82,21 @@ namespace Galbezo.Cherry.Tests
                 Assert.Contains("[Sntp] Mode: server", log);
                 Assert.Contains("[Sntp] Reference Identifier: LOCL", log);
                 Assert.Contains(log, l => l.StartsWith("時刻を 0.") && l.EndsWith(" 秒進めました。"));
+            }
+        }
+
+        [Fact]
+        public void SntpSyncsWithTheNtpPortTakenHereAndGivesUpOnASilentServer()
+        {
+            using (FormMain f = new FormMain())
+            using (Socket taken = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+            {
+                // Mono would let a socket of its own share the port, as another program's doesn't.
+                taken.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, false);
+                taken.Bind(new IPEndPoint(IPAddress.Any, 123));
+                Assert.Contains(Sync(f, NtpUri), l => l.StartsWith("時刻を 0."));
+                // Nothing answers on port 124 there.
+                Assert.Contains(Sync(f, NtpUri + ":124"), l => l.StartsWith("Error: "));
             }
         }
 
