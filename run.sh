@@ -5,4 +5,4 @@ set -e
 cd "$(dirname "$0")"
 dotnet build Cherry.sln -nologo -v q
 . stubs/setup.sh
-mono 001_GalbezoCherry/bin/Debug/net48/Cherry.exe
+mono Galbezo.Cherry/bin/Debug/net48/Cherry.exe
