@@ -22,7 +22,7 @@ namespace Galbezo.Cherry.Plugins.Jsonp
         {
             // One second is 10,000,000 ticks; 1.5 becomes 15,000,000 ticks after the epoch.
             // Convert.ToInt64 rounds to the nearest tick.
-            Int64 time_span = Convert.ToInt64(seconds * 1e7);
+            Int64 time_span = Convert.ToInt64(seconds * TimeSpan.TicksPerSecond);
             _value = new DateTime(time_span + Epoch.Ticks, DateTimeKind.Utc);
         }
 

@@ -497,8 +497,8 @@ namespace Galbezo.Cherry
 
 				AddLog("時刻調整を開始します。");
 
-				i = CheckBoxResideAfterSync.Checked ? SyncInterval : -1;
-				// A due time of 0 syncs right away. A period of -1 means one sync only when not
+				i = CheckBoxResideAfterSync.Checked ? SyncInterval : Timeout.Infinite;
+				// A due time of 0 syncs right away. An infinite period means one sync only when not
 				// resident; otherwise it repeats every SyncInterval milliseconds.
 				_timer_sync.Change(0, i);
 			}
@@ -520,9 +520,9 @@ namespace Galbezo.Cherry
 				ToolStripMenuItemMainPopupSync.Checked = false;
 				NotifyIconMain.Icon = _icon_offline;
 				NotifyIconMain.Text = string.Format("{0} - オフライン", Application.ProductName);
-				// Both values are -1, which stops further ticks. A callback that is already
+				// Both values are infinite, which stops further ticks. A callback that is already
 				// running still finishes.
-				_timer_sync.Change(-1, -1);
+				_timer_sync.Change(Timeout.Infinite, Timeout.Infinite);
 			}
 		}
 
@@ -828,10 +828,10 @@ namespace Galbezo.Cherry
 					{
 						// 調整後常駐動作しない設定だったら終了タイマーを動かす
 						AddLog("5 秒後に終了します。");
-						// This one-shot timer fires once after 5000 ms, and the period of -1 stops
+						// This one-shot timer fires once after 5000 ms, and the infinite period stops
 						// it from repeating. OnTimerExitTick checks the checkbox again, so a user
 						// who ticks it within those 5 seconds cancels the exit.
-						_timer_exit = new Timer(OnTimerExitTick, null, 5 * 1000, -1);
+						_timer_exit = new Timer(OnTimerExitTick, null, 5 * 1000, Timeout.Infinite);
 					}
 				}
 				catch(ThreadAbortException)
