@@ -143,12 +143,12 @@ namespace Galbezo.Cherry.Plugins.Jsonp
             OnLog(new LogEventArgs(jo.ToString()));
 
             rtt = receive - _send;
-            TimeSpan time = new TimeSpan(rtt.Ticks / 2);
+            TimeSpan half_rtt = new TimeSpan(rtt.Ticks / 2);
 
             // Server time is pushed forward by half the round trip and compared with local receive
             // time. Example: send 100.000, receive 100.200, server 100.350 gives rtt 0.200, half
             // 0.100, delay 100.450 - 100.200 = +0.250 s, the local clock being behind.
-            delay = jo.ServerTimestamp + time - receive;
+            delay = jo.ServerTimestamp + half_rtt - receive;
         }
 
         public void OpenProperties()
@@ -184,10 +184,10 @@ namespace Galbezo.Cherry.Plugins.Jsonp
 
             // The product name is the DPAPI entropy, so renaming the product makes stored
             // passwords unreadable; only the same Windows user can decrypt them.
-            byte[] plain = Encoding.UTF8.GetBytes(Application.ProductName);
-            byte[] normal = Encoding.UTF8.GetBytes(data);
+            byte[] entropy = Encoding.UTF8.GetBytes(Application.ProductName);
+            byte[] plain = Encoding.UTF8.GetBytes(data);
 
-            byte[] secret = ProtectedData.Protect(normal, plain, DataProtectionScope.CurrentUser);
+            byte[] secret = ProtectedData.Protect(plain, entropy, DataProtectionScope.CurrentUser);
 
             return Convert.ToBase64String(secret);
         }
@@ -196,12 +196,12 @@ namespace Galbezo.Cherry.Plugins.Jsonp
         {
             try
             {
-                byte[] plain = Encoding.UTF8.GetBytes(Application.ProductName);
+                byte[] entropy = Encoding.UTF8.GetBytes(Application.ProductName);
                 byte[] secret = Convert.FromBase64String(data);
 
-                byte[] normal = ProtectedData.Unprotect(secret, plain, DataProtectionScope.CurrentUser);
+                byte[] plain = ProtectedData.Unprotect(secret, entropy, DataProtectionScope.CurrentUser);
 
-                return Encoding.UTF8.GetString(normal);
+                return Encoding.UTF8.GetString(plain);
             }
             catch (Exception)
             {

@@ -22,8 +22,8 @@ namespace Galbezo.Cherry.Plugins.Jsonp
         {
             // One second is 10,000,000 ticks; 1.5 becomes 15,000,000 ticks after the epoch.
             // Convert.ToInt64 rounds to the nearest tick.
-            Int64 time_span = Convert.ToInt64(seconds * TimeSpan.TicksPerSecond);
-            _value = new DateTime(time_span + Epoch.Ticks, DateTimeKind.Utc);
+            Int64 ticks = Convert.ToInt64(seconds * TimeSpan.TicksPerSecond);
+            _value = new DateTime(ticks + Epoch.Ticks, DateTimeKind.Utc);
         }
 
         public static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);

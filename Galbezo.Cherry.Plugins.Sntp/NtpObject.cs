@@ -481,65 +481,65 @@ namespace Galbezo.Cherry.Plugins.Sntp
             var builder = new StringBuilder();
 
             // Print LI
-            string __li;
+            string li;
             // The default branches are never reached for values decoded from the header, since 2
             // and 3 bits cover every enum member.
             switch (this.LeapIndicator)
             {
                 case NtpLeapIndicator.NoWarning:
-                    __li = "no warning";
+                    li = "no warning";
                     break;
                 case NtpLeapIndicator.LeapSecondInserted:
-                    __li = "last minute has 61 seconds";
+                    li = "last minute has 61 seconds";
                     break;
                 case NtpLeapIndicator.LeapSecondDeleted:
-                    __li = "last minute has 59 seconds";
+                    li = "last minute has 59 seconds";
                     break;
                 case NtpLeapIndicator.AlarmCondition:
-                    __li = "alarm condition (clock not synchronized)";
+                    li = "alarm condition (clock not synchronized)";
                     break;
                 default:
-                    __li = "undefined";
+                    li = "undefined";
                     break;
             }
-            builder.AppendFormat("LI: {0}\n", __li);
+            builder.AppendFormat("LI: {0}\n", li);
 
             // Print VN
             builder.AppendFormat("VN: {0}\n", this.VersionNumber);
 
             // Print Mode
-            string __mode;
+            string mode;
             switch (this.Mode)
             {
                 case NtpMode.Reserved:
-                    __mode = "reserved";
+                    mode = "reserved";
                     break;
                 case NtpMode.SymmetricActive:
-                    __mode = "symmetric active";
+                    mode = "symmetric active";
                     break;
                 case NtpMode.SymmetricPassive:
-                    __mode = "symmetric passive";
+                    mode = "symmetric passive";
                     break;
                 case NtpMode.Client:
-                    __mode = "client";
+                    mode = "client";
                     break;
                 case NtpMode.Server:
-                    __mode = "server";
+                    mode = "server";
                     break;
                 case NtpMode.Broadcast:
-                    __mode = "broadcast";
+                    mode = "broadcast";
                     break;
                 case NtpMode.ReservedForControl:
-                    __mode = "reserved for NTP control message";
+                    mode = "reserved for NTP control message";
                     break;
                 case NtpMode.ReservedForPrivate:
-                    __mode = "reserved for private use";
+                    mode = "reserved for private use";
                     break;
                 default:
-                    __mode = "undefined";
+                    mode = "undefined";
                     break;
             }
-            builder.AppendFormat("Mode: {0}\n", __mode);
+            builder.AppendFormat("Mode: {0}\n", mode);
 
             // Print Stratum
             builder.AppendFormat("Stratum: {0}\n", this.Stratum);

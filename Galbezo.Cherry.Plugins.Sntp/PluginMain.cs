@@ -50,7 +50,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <summary>
         /// Implements the IPlugin.Name property.
         /// </summary>
-        /// <seealso cref="Cherry.IPlugin"/>
+        /// <seealso cref="IPlugin"/>
         public string Name
         {
             get
@@ -64,7 +64,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <summary>
         /// Implements the IPlugin.Version property.
         /// </summary>
-        /// <seealso cref="Cherry.IPlugin"/>
+        /// <seealso cref="IPlugin"/>
         public Version Version
         {
             get
@@ -78,7 +78,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <summary>
         /// Implements the IPlugin.Description property.
         /// </summary>
-        /// <seealso cref="Cherry.IPlugin"/>
+        /// <seealso cref="IPlugin"/>
         public string Description
         {
             get
@@ -90,7 +90,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <summary>
         /// Implements the IPlugin.Parameters property
         /// </summary>
-        /// <seealso cref="Cherry.IPlugin"/>
+        /// <seealso cref="IPlugin"/>
         public Dictionary<string,object> Parameters
         {
             get
@@ -106,7 +106,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <summary>
         /// Implements the IPlugin::OpenProperties().
         /// </summary>
-        /// <seealso cref="Cherry.IPlugin"/>
+        /// <seealso cref="IPlugin"/>
         public void OpenProperties()
         {
             throw new NotImplementedException();
@@ -124,7 +124,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <summary>
         /// Raises the <see cref="E:Log" /> event.
         /// </summary>
-        /// <param name="e">The <see cref="Sntp.LogEventArgs"/> instance containing the event data.</param>
+        /// <param name="e">The <see cref="LogEventArgs"/> instance containing the event data.</param>
         protected virtual void OnLog(LogEventArgs e)
         {
             if (this.Log != null)
@@ -139,7 +139,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <summary>
         /// Implements the IClient::Scheme property.
         /// </summary>
-        /// <seealso cref="Cherry.IClient"/>
+        /// <seealso cref="IClient"/>
         public string Scheme
         {
             get
@@ -151,7 +151,7 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <summary>
         /// Implements the IClient::Uri property.
         /// </summary>
-        /// <seealso cref="Cherry.IClient"/>
+        /// <seealso cref="IClient"/>
         public Uri Uri
         {
             get
@@ -250,12 +250,12 @@ namespace Galbezo.Cherry.Plugins.Sntp
                 rtt = (t3 - t0);
 
                 // Time difference
-                var d = new TimeSpan(rtt.Ticks/2);
+                var half_rtt = new TimeSpan(rtt.Ticks/2);
                 // Only the server transmit time is used; the offset assumes the path takes half
                 // the round trip each way, e.g. rtt 40 ms and t1 = t3 - 5 ms give delay 15 ms.
                 var t1 = packet.TransmitTimestamp.Value;
 
-                delay = t1 + d - t3;
+                delay = t1 + half_rtt - t3;
             }
         }
 

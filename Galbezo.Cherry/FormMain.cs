@@ -737,12 +737,12 @@ namespace Galbezo.Cherry
 			{
 				Thread t;
 				Uri uri;
-				bool described;
+				bool matched;
 
 				// An empty or relative URI throws here. The catch below logs the error and leaves
 				// the online state unchanged.
 				uri = new Uri(ComboBoxUris.Text);
-				described = false;
+				matched = false;
 				foreach(IPlugin plugin in _plugins)
 				{
 					IClient client;
@@ -758,7 +758,7 @@ namespace Galbezo.Cherry
 						sr = new Regex(client.Scheme);
 						if(sr.IsMatch(uri.Scheme))
 						{
-							described = true;
+							matched = true;
 							client.Uri = uri;
 
 							// The network call runs on its own thread so the UI thread is not
@@ -776,7 +776,7 @@ namespace Galbezo.Cherry
 					}
 				}
 
-				if(!described)
+				if(!matched)
 				{
 					AddLog(string.Format("不明なスキーム: {0}", uri.Scheme));
 				}
@@ -801,11 +801,11 @@ namespace Galbezo.Cherry
 			{
 				try
 				{
-					TimeSpan rto, diff;
+					TimeSpan rtt, diff;
 
-					client.GetDifference(out rto, out diff);
+					client.GetDifference(out rtt, out diff);
 
-					AddLog(string.Format("応答に {0:F3} 秒かかっています。", rto.TotalSeconds));
+					AddLog(string.Format("応答に {0:F3} 秒かかっています。", rtt.TotalSeconds));
 					// A non-negative diff means the local clock is behind the server. The sign
 					// picks the wording, and Duration() gives the magnitude.
 					AddLog(string.Format("時刻は {0:F3} 秒{1}います。", diff.Duration().TotalSeconds, (diff.TotalSeconds >= 0.0d) ? "遅れて" : "進んで"));
@@ -813,7 +813,7 @@ namespace Galbezo.Cherry
 					// A correction is made only when the round trip took no longer than the
 					// response limit and the absolute offset is strictly above the threshold. With
 					// the defaults, that means a reply within 600 ms and an offset over 200 ms.
-					if(rto.TotalMilliseconds <= (double)NumericUpDownResponseTimeout.Value)
+					if(rtt.TotalMilliseconds <= (double)NumericUpDownResponseTimeout.Value)
 					{
 						if(diff.Duration().TotalMilliseconds > (double)NumericUpDownDelayThreshold.Value)
 						{
