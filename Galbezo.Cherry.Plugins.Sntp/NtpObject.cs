@@ -545,10 +545,10 @@ namespace Galbezo.Cherry.Plugins.Sntp
             builder.AppendFormat("Stratum: {0}\n", this.Stratum);
 
             // Print PollInterval
-            builder.AppendFormat("Poll Interval: {0} s\n", Math.Pow(2, Convert.ToDouble(this.PollInterval)));
+            builder.AppendFormat("Poll Interval: {0} s\n", Math.Pow(2, this.PollInterval));
 
             // Print Precision
-            builder.AppendFormat("Precision: {0:F6} s\n", Math.Pow(2, Convert.ToDouble(this.Precision)));
+            builder.AppendFormat("Precision: {0:F6} s\n", Math.Pow(2, this.Precision));
 
             // Print Root Delay
             builder.AppendFormat("Root Delay: {0:F3} s\n", this.RootDelay);

@@ -213,16 +213,16 @@ namespace Galbezo.Cherry
             // 本プログラムの製品名／バージョン情報を表示する。
             FileVersionInfo info = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
             LabelProduct.Text = string.Format("{0} {1} v{2}",
-                System.Windows.Forms.Application.CompanyName,
-                System.Windows.Forms.Application.ProductName,
-                System.Windows.Forms.Application.ProductVersion);
+                Application.CompanyName,
+                Application.ProductName,
+                Application.ProductVersion);
             LabelCopyright.Text = info.LegalCopyright;
 
             // OS のバージョン情報を表示する。
             LabelWindows.Text = Environment.OSVersion.VersionString;
 
             // .NET Framework のバージョン情報を表示する。
-            LabelDotNet.Text = string.Format("Microsoft .NET CLR {0}", Environment.Version.ToString());
+            LabelDotNet.Text = string.Format("Microsoft .NET CLR {0}", Environment.Version);
 
             // プラグイン一覧を表示する。
             ListViewPlugins.BeginUpdate();

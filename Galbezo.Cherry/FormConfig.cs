@@ -285,8 +285,7 @@ namespace Galbezo.Cherry
                 task_def.Settings.ExecutionTimeLimit = "PT0S";
 
                 // ログオン時にトリガー。
-                TaskScheduler.ILogonTrigger trigger =
-                    (TaskScheduler.ILogonTrigger)task_def.Triggers.Create(TaskScheduler._TASK_TRIGGER_TYPE2.TASK_TRIGGER_LOGON);
+                task_def.Triggers.Create(TaskScheduler._TASK_TRIGGER_TYPE2.TASK_TRIGGER_LOGON);
 
                 // 実行ファイルを実行。
                 TaskScheduler.IExecAction action =

@@ -422,20 +422,16 @@ namespace Galbezo.Cherry
 		/// <param name="state">状態</param>
 		private void OnTimerExitTick(object state)
 		{
-			MethodInvoker exit;
-
 			// The timer disposes itself first, so the one-shot timer is released whichever branch
 			// runs below.
 			_timer_exit.Dispose();
 
 			if(!CheckBoxResideAfterSync.Checked)
 			{
-				exit = new MethodInvoker(delegate()
+				ControlInvoke(this, new MethodInvoker(delegate()
 				{
 					Exit();
-				});
-
-				ControlInvoke(this, exit);
+				}));
 			}
 			else
 			{
@@ -869,10 +865,7 @@ namespace Galbezo.Cherry
 			stime.wMilliseconds = (ushort)dt.Millisecond;
 			if(!_SetLocalTime(ref stime))
 			{
-				int error;
-
-				error = Marshal.GetLastWin32Error();
-				throw new Win32Exception(error);
+				throw new Win32Exception(Marshal.GetLastWin32Error());
 			}
 		}
 #endregion

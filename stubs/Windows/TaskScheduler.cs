@@ -77,10 +77,6 @@ namespace TaskScheduler
     {
     }
 
-    public interface ILogonTrigger : ITrigger
-    {
-    }
-
     public interface ITriggerCollection
     {
         ITrigger Create(_TASK_TRIGGER_TYPE2 type);
@@ -209,7 +205,7 @@ namespace TaskScheduler
     }
 
     internal class TaskDefinition : ITaskDefinition, IRegistrationInfo, IPrincipal, ITaskSettings,
-        ITriggerCollection, IActionCollection, ILogonTrigger, IExecAction
+        ITriggerCollection, IActionCollection, ITrigger, IExecAction
     {
         public IRegistrationInfo RegistrationInfo { get { return this; } }
         public IPrincipal Principal { get { return this; } }
