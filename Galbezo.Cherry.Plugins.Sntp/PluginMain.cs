@@ -171,7 +171,6 @@ namespace Galbezo.Cherry.Plugins.Sntp
         /// <param name="delay">The delay.</param>
         public void GetDifference(out TimeSpan rtt, out TimeSpan delay)
         {
-            // The log text is Japanese and is shown to the host as written.
             OnLog(new LogEventArgs(string.Format("{0} から時刻情報を取得します。", this.Uri.Host)));
 
             // Only the first IPv4 address is used; a host that has none is an error.
